@@ -61,8 +61,7 @@ public class Park : MonoBehaviour {
             excArm.animation[excArmAnimation2.name].speed = 1;
             excArm.animation.Play(excArmAnimation2.name);
             excArm.animation.wrapMode = WrapMode.PingPong;
-            // Passes the first clip's length, not the second's.
-            StartCoroutine("StopAni2", excArm.animation[excArmAnimation.name].length);
+            StartCoroutine("StopAni2", excArm.animation[excArmAnimation2.name].length);
             isCollides = false;
             rigidbody.isKinematic = true;
         }
@@ -85,8 +84,8 @@ public class Park : MonoBehaviour {
         
     }
     /// <summary>
-    /// Example with t = 3: mud moves at 2.4 s, the dumper starts at 4.5 s, and success fires at 7.5
-    /// s.
+    /// Timed on the second clip. Example with a 5 s clip: mud moves at 4.4 s, the dumper starts at
+    /// 8.5 s, and success fires at 13.5 s.
     /// </summary>
     IEnumerator StopAni2(float t)
     {
