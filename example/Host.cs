@@ -44,18 +44,23 @@ public static class Host {
 		case "wait": Engine.Step(float.Parse(arg)); return;
 		case "show": Show(); return;
 		case "set": PlayerPrefs.SetInt(arg.Split(' ')[0], int.Parse(arg.Split(' ')[1])); return;
-		case "touch": Input.Press(GameObject.Find(arg).transform.position); break;
+		case "touch": Input.Press(Named(arg).transform.position); break;
 		case "drag": Input.Move(float.Parse(arg)); break;
 		case "lift": Input.Release(); break;
 		case "key": Input.PressKey(arg); break;
 		case "button": GameObject.FindWithTag("buttonmanager").SendMessage(arg); break;
-		case "enter": vehicle.SendMessage("OnTriggerEnter", GameObject.Find(arg).GetComponent<Collider>()); break;
-		case "hit": vehicle.SendMessage("OnCollisionEnter", new Collision { collider = GameObject.Find(arg).GetComponent<Collider>() }); break;
+		case "enter": vehicle.SendMessage("OnTriggerEnter", Named(arg).GetComponent<Collider>()); break;
+		case "hit": vehicle.SendMessage("OnCollisionEnter", new Collision { collider = Named(arg).GetComponent<Collider>() }); break;
 		case "leave": vehicle.SendMessage("OnCollisionExit"); break;
 		case "speed": vehicle.rigidbody.velocity = vehicle.transform.rotation * Vector3.forward * float.Parse(arg); break;
 		default: Console.WriteLine("unknown command: " + words[0]); return;
 		}
 		Engine.Frame();
+	}
+
+	// Any object of the scene, shown or not: a finger can go down where a hidden pad stands.
+	static GameObject Named(string name) {
+		return Engine.objects.First(o => o.name == name);
 	}
 
 	static void Show() {
