@@ -75,7 +75,7 @@ public static class Host {
 			var car = vehicle.GetComponent<CarController>();
 			var wheels = car.wheels.Select(w => w.GetComponent<WheelCollider>()).ToList();
 			Console.WriteLine("motor " + string.Join(" ", wheels.Select(w => w.motorTorque)) + "; brake " + string.Join(" ", wheels.Select(w => w.brakeTorque)) + "; steer " + wheels[0].steerAngle);
-			Console.WriteLine("gear " + car.GearPad.GetComponent<SpriteRenderer>().sprite.name + "; pitch " + car.carIdle_audio.pitch.ToString("F2"));
+			Console.WriteLine("gear " + car.GearPad.GetComponent<SpriteRenderer>().sprite.name + "; pitch " + car.carIdle_audio.pitch.ToString("F2") + "; sound " + car.carIdle_audio.oneShot?.name);
 			Console.WriteLine("vehicle " + vehicle.transform.position + (vehicle.rigidbody.isKinematic ? " kinematic" : ""));
 			var arrow = GameObject.Find("Arrow");
 			var arm = GameObject.Find("Arm");
@@ -159,6 +159,9 @@ public static class Host {
 		car.gearForward = new Sprite { name = "forward" };
 		car.gearReverse = new Sprite { name = "reverse" };
 		car.GearPad.AddComponent<SpriteRenderer>().sprite = car.gearForward;
+		car.hornButton = Make("Horn", manager.Drive, 400, 100);
+		Box(car.hornButton, 60, 60);
+		car.hornSound = new AudioClip { name = "horn" };
 		var wheel = Make("SteeringWheel", manager.Drive, 150, 150);
 		Box(wheel, 200, 200);
 		wheel.AddComponent<Rotation>();

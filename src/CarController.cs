@@ -161,7 +161,7 @@ public class CarController : MonoBehaviour {
 			
 			if(touchCount == 0)
 			{
-				if(platform==11 || platform == 8)
+				if(platform==11 || platform == 8 || Input.GetMouseButton(0) == false)
 				{
 					power = 0;
 					brake =0;
@@ -401,7 +401,7 @@ public class CarController : MonoBehaviour {
 					isGoingForward = true;
 				}
 				else
-					power = 0.6f;
+					power = isForwardGear ? 0.6f : -0.6f;
 			}
 			else if(apply_brakes == true)
 			{
@@ -420,7 +420,8 @@ public class CarController : MonoBehaviour {
 			}
 			
 	
-			// Example: 0.6 * enginePower 500 gives 300 motor torque, or -300 from the brake pad.
+			// Example: 0.6 * enginePower 500 gives 300 motor torque, or -300 from the brake pad or the
+			// gas pad in reverse gear.
 			power =  power  * enginePower * 1;
 			
 			GetCollider(0).steerAngle = steer;
@@ -521,6 +522,8 @@ public class CarController : MonoBehaviour {
 		GetCollider(2).brakeTorque = rigidbody.mass*0.9f;
 		GetCollider(3).brakeTorque = rigidbody.mass*0.9f;
 		
+		GetCollider(0).motorTorque = 0;
+		GetCollider(1).motorTorque = 0;
 		GetCollider(2).motorTorque = 0;
 		GetCollider(3).motorTorque = 0;
 	}
@@ -560,7 +563,7 @@ public class CarController : MonoBehaviour {
 	
 	#region ClickFunction
 	
-	bool StartTheCar = false;
+	bool StartTheCar = true;
 	public AudioClip Carignition;
 	public GameObject StartTheCarText;
 	public GameObject hornButton;
@@ -601,7 +604,7 @@ public class CarController : MonoBehaviour {
 	public AudioClip crashsound;
 	float timeToCollide = 0;
 	
-	bool EngineStart = true;
+	bool EngineStart = false;
 	
 	
 	public bool soundPlay = true;

@@ -40,7 +40,7 @@ public class Park : MonoBehaviour {
     {
         // isCollides alternates: stage one sets it and stage two clears it, so the stages can
         // repeat in order.
-        if (isCollides == false && col.collider.name.Contains("Park"))
+        if (isCollides == false && col.collider.name.Contains("Park") && !col.collider.name.Contains("Park2"))
         {
             
             // Takes x and z from the reference and keeps the vehicle's own height.

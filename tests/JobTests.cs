@@ -98,6 +98,8 @@ public class JobTests {
 		Assert.Equal(-300, Wheel(2).motorTorque);
 		Play("lift", "touch GearPad", "lift");
 		Assert.Equal("reverse", GameObject.Find("GearPad").GetComponent<SpriteRenderer>().sprite.name);
+		Play("touch GasPad");
+		Assert.Equal(-300, Wheel(2).motorTorque);
 	}
 
 	[Fact]
@@ -110,6 +112,8 @@ public class JobTests {
 		Assert.Equal(0, Wheel(3).motorTorque);
 		Play("touch BrakePad");
 		Assert.Equal(-300, Wheel(3).motorTorque);
+		Play("lift", "touch Horn");
+		Assert.Same(Car.hornSound, Car.carIdle_audio.oneShot);
 	}
 
 	[Fact]
@@ -258,6 +262,8 @@ public class JobTests {
 	[Fact]
 	public void Excavator_ArmMudDumperOnEachClipsLength() {
 		StartLevel(3);
+		Play("enter Park2");
+		Assert.False(Car.rigidbody.isKinematic);
 		Play("enter Park", "wait 2.1");
 		Assert.Equal(Position("ParkRef1").x, Position("_bus").x);
 		Assert.True(GameObject.Find("Arm").animation.IsPlaying("Dig"));

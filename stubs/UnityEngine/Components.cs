@@ -89,7 +89,11 @@ namespace UnityEngine {
 			playAt = -1;
 		}
 
+		// The host reads the last clip played once.
+		public AudioClip oneShot;
+
 		public void PlayOneShot(AudioClip clip) {
+			oneShot = clip;
 		}
 	}
 
