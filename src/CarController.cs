@@ -161,7 +161,7 @@ public class CarController : MonoBehaviour {
 			
 			if(touchCount == 0)
 			{
-				if(platform==11 || platform == 8 || Input.GetMouseButton(0) == false)
+				if(platform==(int)RuntimePlatform.Android || platform == (int)RuntimePlatform.IPhonePlayer || Input.GetMouseButton(0) == false)
 				{
 					power = 0;
 					brake =0;
@@ -173,7 +173,7 @@ public class CarController : MonoBehaviour {
 			touchDown = false;
 			
 			// The mouse path handles one pointer. The other platforms use the touch loops below.
-			if(platform == 0 || platform == 7)
+			if(platform == (int)RuntimePlatform.OSXEditor || platform == (int)RuntimePlatform.WindowsEditor)
 			{
 				ray = hcamera.ScreenPointToRay(Input.mousePosition);
 				if(Physics.Raycast(ray, out hit))
