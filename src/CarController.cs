@@ -422,7 +422,7 @@ public class CarController : MonoBehaviour {
 	
 			// Example: 0.6 * enginePower 500 gives 300 motor torque, or -300 from the brake pad or the
 			// gas pad in reverse gear.
-			power =  power  * enginePower * 1;
+			power =  power  * enginePower;
 			
 			GetCollider(0).steerAngle = steer;
 			GetCollider(1).steerAngle = steer;
